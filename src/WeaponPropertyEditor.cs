@@ -153,6 +153,7 @@ namespace WeaponStatEditor
             //Start and assign both the explosion and the super explosion
             Logger = base.Logger;
             Logger.LogInfo($"Plugin {modGUID} is loaded!");
+            Logger.LogInfo(C_greeting.Value);
             // Both prefabs are loaded synchronously before PatchAll, so no patch can run while
             // explosion or superExplosion is still unset.
             explosion= Prefab.Fetch<GameObject>(Prefab.explosion_path);
@@ -218,7 +219,7 @@ namespace WeaponStatEditor
             {
                 // GetMouseButtonDown is true only on the frame the button goes down. A held button
                 // therefore adds one extra shot per click, not one per frame.
-                if (Input.GetMouseButtonDown(0) && C_Instafire_Revolver.Value)
+                if (Input.GetMouseButtonDown(0) && (C_Instafire_Revolver.Value || P_Crazy.Value || P_CrazyExplosions.Value))
                 {
                     // Access the private Shoot method
                     MethodInfo shootMethod = __instance.GetType().GetMethod("Shoot", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -244,8 +245,8 @@ namespace WeaponStatEditor
                     //Bullet Force
                     ___bulletForce = C_RevolverBulletForce.Value;
 
-                    // This is a fixed value and does not read any revolver config entry.
-                    ___damage = 10000f;
+                    // The beam's own damage is scaled by the revolver damage multiplier.
+                    ___damage *= C_RevolverDamageMultiplier.Value;
                 }
             }
         }
@@ -256,7 +257,7 @@ namespace WeaponStatEditor
             [HarmonyPostfix]
             static void RevolverExplosionOveride(RevolverBeam __instance, ref RaycastHit ___hit)
             {
-                if (__instance.beamType == BeamType.Revolver && C_RevolverExplodes.Value)
+                if (__instance.beamType == BeamType.Revolver && (C_RevolverExplodes.Value || P_CrazyExplosions.Value))
                 {
                     // The explosion is instantiated as a new copy at the hit point, so the field
                     // writes below affect only this one explosion and leave the shared prefab
@@ -340,6 +341,7 @@ namespace WeaponStatEditor
                 // multiplier of 1.5 gives 37.5.
                 ___damage = 1f * C_BlueFistDamageMultiplier.Value;
                 ___force = 25f * C_BlueFistForceMultiplier.Value;
+                ___cooldownCost = C_BlueFistCooldown.Value;
 
             }
         }
@@ -359,7 +361,7 @@ namespace WeaponStatEditor
                     ___speed = C_ShotgunBulletSpeed.Value;
 
                     //Explosions:
-                    if (C_EnableShotgunPelletExplosions.Value)
+                    if (C_EnableShotgunPelletExplosions.Value || P_CrazyExplosions.Value)
                     {
                         
                         ___explosive = true;
@@ -426,7 +428,7 @@ namespace WeaponStatEditor
             [HarmonyPostfix]
             static void ShotgunShotOveride(Shotgun __instance)
             {
-                if (Input.GetMouseButtonDown(0) && C_ShotgunInstafire.Value)
+                if (Input.GetMouseButtonDown(0) && (C_ShotgunInstafire.Value || P_Crazy.Value || P_CrazyExplosions.Value))
                 {
                     // Access the private Shoot method
                     MethodInfo shootMethod = __instance.GetType().GetMethod("Shoot", BindingFlags.Instance | BindingFlags.NonPublic);
