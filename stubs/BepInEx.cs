@@ -14,20 +14,18 @@ namespace BepInEx
     {
         public string GUID { get; }
         public string Name { get; }
-        public string Version { get; }
 
-        public BepInPlugin(string GUID, string Name, string Version)
+        public BepInPlugin(string guid, string name, string version)
         {
-            this.GUID = GUID;
-            this.Name = Name;
-            this.Version = Version;
+            GUID = guid;
+            Name = name;
         }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class BepInProcess : Attribute
     {
-        public BepInProcess(string ProcessName)
+        public BepInProcess(string processName)
         {
         }
     }
@@ -40,7 +38,7 @@ namespace BepInEx
             HardDependency = 1
         }
 
-        public BepInDependency(string DependencyGUID, DependencyFlags Flags)
+        public BepInDependency(string guid, DependencyFlags flags)
         {
         }
     }

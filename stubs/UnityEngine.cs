@@ -32,7 +32,7 @@ namespace UnityEngine
         private readonly List<Component> components = new List<Component>();
         internal readonly List<GameObject> children = new List<GameObject>();
 
-        public bool activeSelf { get; private set; } = true;
+        private bool active = true;
 
         public GameObject(string name)
         {
@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            activeSelf = value;
+            active = value;
         }
 
         public T GetComponentInChildren<T>()
@@ -60,7 +60,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>()
         {
-            if (!activeSelf)
+            if (!active)
             {
                 return new T[0];
             }
@@ -69,7 +69,7 @@ namespace UnityEngine
 
         internal GameObject Copy()
         {
-            GameObject copy = new GameObject(name) { activeSelf = activeSelf };
+            GameObject copy = new GameObject(name) { active = active };
             foreach (Component component in components)
             {
                 copy.components.Add(component.CopyOnto(copy));
