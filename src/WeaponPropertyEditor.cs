@@ -34,6 +34,7 @@ namespace WeaponStatEditor
 
         public static GameObject explosion;
         public static GameObject superExplosion;
+        public static GameObject shotExplosion;
         
 
 
@@ -158,6 +159,12 @@ namespace WeaponStatEditor
             // explosion or superExplosion is still unset.
             explosion= Prefab.Fetch<GameObject>(Prefab.explosion_path);
             superExplosion = Prefab.Fetch<GameObject>(Prefab.explosionSuper_path);
+            // Shotgun pellets get their own copy of the explosion to edit. It sits under an
+            // inactive holder, so it never goes off itself, while the copies made from it do.
+            GameObject shotExplosionHolder = new GameObject("Shot Explosion Holder");
+            shotExplosionHolder.SetActive(false);
+            DontDestroyOnLoad(shotExplosionHolder);
+            shotExplosion = UnityEngine.Object.Instantiate(explosion, shotExplosionHolder.transform);
 
             // PatchAll scans this assembly for every [HarmonyPatch] class, including the nested
             // ones below, and applies them all at once.
@@ -366,12 +373,11 @@ namespace WeaponStatEditor
                         
                         ___explosive = true;
                         __instance.bigExplosion = false;
-                        // From here on, the Explosion edits are made to the shared prefab itself,
-                        // not to a copy. They therefore carry over to every later explosion made
-                        // from that prefab, revolver ones included, until another write changes
-                        // them again.
-                        ___explosionEffect = explosion;
-                        Explosion exp = ___explosionEffect.GetComponentInChildren<Explosion>();
+                        // The Explosion edits are made to the pellets' own copy, so the shared
+                        // prefab, and the revolver explosions made from it, stay unchanged. The
+                        // copy sits under an inactive holder, hence includeInactive.
+                        ___explosionEffect = shotExplosion;
+                        Explosion exp = ___explosionEffect.GetComponentInChildren<Explosion>(true);
                         exp.lowQuality = true;
 
                         
@@ -393,7 +399,7 @@ namespace WeaponStatEditor
 
                         // The children are matched by exact object name, so a renamed child in the
                         // game prefab is simply never matched and stays active.
-                        Explosion[] Explosions = ___explosionEffect.GetComponentsInChildren<Explosion>();
+                        Explosion[] Explosions = ___explosionEffect.GetComponentsInChildren<Explosion>(true);
                         foreach (Explosion exp_inside in Explosions)
                         {
                             if (exp_inside.gameObject.name == "Sphere_8 (1)")

@@ -33,7 +33,7 @@ namespace UnityEngine.AddressableAssets
                 explosion.damage = damage;
                 explosion.maxSize = maxSize;
                 explosion.speed = 1f;
-                root.children.Add(child);
+                child.transform.parent = root.transform;
             }
             return root;
         }

@@ -21,6 +21,20 @@ namespace UnityEngine
             return copy;
         }
 
+        public static GameObject Instantiate(GameObject original, Transform parent)
+        {
+            GameObject copy = original.Copy();
+            copy.transform.parent = parent;
+            return copy;
+        }
+
+        /// <summary>
+        /// The stand-in has a single scene that is never unloaded, so nothing is destroyed anyway.
+        /// </summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
+
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return scene.SelectMany(root => root.GetComponentsInChildren<T>()).ToArray();
@@ -37,7 +51,12 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
+            transform = new Transform { gameObject = this };
         }
+
+        public Transform transform { get; }
+
+        private bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -53,18 +72,22 @@ namespace UnityEngine
             active = value;
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return GetComponentsInChildren<T>().FirstOrDefault();
+            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         }
 
-        public T[] GetComponentsInChildren<T>()
+        /// <summary>
+        /// Objects that are inactive, or sit under an inactive parent, are skipped unless
+        /// includeInactive is set.
+        /// </summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            if (!active)
+            if (!includeInactive && !activeInHierarchy)
             {
                 return new T[0];
             }
-            return components.OfType<T>().Concat(children.SelectMany(child => child.GetComponentsInChildren<T>())).ToArray();
+            return components.OfType<T>().Concat(children.SelectMany(child => child.GetComponentsInChildren<T>(includeInactive))).ToArray();
         }
 
         internal GameObject Copy()
@@ -76,7 +99,7 @@ namespace UnityEngine
             }
             foreach (GameObject child in children)
             {
-                copy.children.Add(child.Copy());
+                child.Copy().transform.parent = copy.transform;
             }
             return copy;
         }
@@ -91,6 +114,21 @@ namespace UnityEngine
             Component copy = (Component)MemberwiseClone();
             copy.gameObject = owner;
             return copy;
+        }
+    }
+
+    public sealed class Transform : Component
+    {
+        private Transform parentTransform;
+
+        public Transform parent
+        {
+            get => parentTransform;
+            set
+            {
+                parentTransform = value;
+                value.gameObject.children.Add(gameObject);
+            }
         }
     }
 

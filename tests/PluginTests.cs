@@ -209,16 +209,20 @@ namespace WeaponStatEditor.Tests
             Set("Shotgun Pellet Explosions", "Shot Explosion Size (Read discription by clicking on the (i) Icon)", 0.5f);
             Set("Shotgun Pellet Explosions", "Shotgun Explosion Expansion Speed", 0.25f);
             Set("Shotgun Pellet Explosions", "Shot Explosion is Unblockable?", true);
+            Explosion[] prefab = WeaponPropertyEditor.explosion.GetComponentsInChildren<Explosion>();
+            var before = prefab.Select(e => (e.damage, e.maxSize, e.speed, e.lowQuality)).ToArray();
 
             Projectile pellet = Bullet(true);
             Assert.Equal((2.5f, 80f, true, false), (pellet.damage, pellet.speed, pellet.explosive, pellet.bigExplosion));
-            Assert.Same(WeaponPropertyEditor.explosion, pellet.explosionEffect);
-            Explosion exp = pellet.explosionEffect.GetComponentInChildren<Explosion>();
+            // On impact the game spawns a copy of the pellet's explosion effect.
+            GameObject impact = UnityEngine.Object.Instantiate(pellet.explosionEffect, default, Quaternion.identity);
+            Explosion exp = impact.GetComponentInChildren<Explosion>();
             Assert.Equal((2, 0.5f, 0.25f, true, true, true), (exp.damage, exp.maxSize, exp.speed, exp.friendlyFire, exp.unblockable, exp.lowQuality));
-            Assert.DoesNotContain(pellet.explosionEffect.GetComponentsInChildren<Explosion>(), e => e.gameObject.name == "Sphere_8 (1)");
+            Assert.DoesNotContain(impact.GetComponentsInChildren<Explosion>(), e => e.gameObject.name == "Sphere_8 (1)");
+            Assert.Equal(before, prefab.Select(e => (e.damage, e.maxSize, e.speed, e.lowQuality)));
 
             Set("Shotgun Pellet Explosions", "Shotgun Explosions use Basedamage", false);
-            Assert.Equal(9, Bullet(true).explosionEffect.GetComponentInChildren<Explosion>().damage);
+            Assert.Equal(9, Bullet(true).explosionEffect.GetComponentInChildren<Explosion>(true).damage);
 
             Projectile enemy = Bullet(false);
             Assert.Equal((1f, 66f, false, null), (enemy.damage, enemy.speed, enemy.explosive, enemy.explosionEffect));

@@ -55,10 +55,12 @@ foreach (bool isPlayers in new[] { true, false })
     Projectile bullet = Spawn<Projectile>(isPlayers ? "Player pellet" : "Enemy projectile");
     bullet.playerBullet = isPlayers;
     bullet.Start();
-    GameObject effect = bullet.explosionEffect;
+    // On impact the game spawns a copy of the bullet's explosion effect.
+    GameObject effect = bullet.explosionEffect == null ? null : UnityEngine.Object.Instantiate(bullet.explosionEffect, default, Quaternion.identity);
     string explosion = effect == null ? "none" : $"{Describe(effect.GetComponentInChildren<Explosion>())}, Sphere_8 (1) active {effect.GetComponentsInChildren<Explosion>().Any(e => e.gameObject.name == "Sphere_8 (1)")}";
     Console.WriteLine($"{bullet.gameObject.name}: damage {bullet.damage}, speed {bullet.speed}, explosive {bullet.explosive}, explosion {explosion}");
 }
+Console.WriteLine($"Explosion prefab after the pellets: {Describe(WeaponPropertyEditor.explosion.GetComponentInChildren<Explosion>())}, Sphere_8 (1) active {WeaponPropertyEditor.explosion.GetComponentsInChildren<Explosion>().Any(e => e.gameObject.name == "Sphere_8 (1)")}");
 
 Chainsaw chainsaw = Spawn<Chainsaw>("Chainsaw");
 chainsaw.Start();
