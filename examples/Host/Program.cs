@@ -33,7 +33,6 @@ beam.hit.point = new Vector3(10f, 0f, 5f);
 beam.HitSomething();
 Explosion made = UnityEngine.Object.FindObjectsOfType<Explosion>().FirstOrDefault();
 Console.WriteLine($"Revolver hit explosion: {(made == null ? "none" : Describe(made))}");
-Console.WriteLine($"Explosion prefab: {Describe(WeaponPropertyEditor.explosion.GetComponentInChildren<Explosion>())}");
 
 RocketLauncher launcher = Spawn<RocketLauncher>("Rocket Launcher");
 launcher.Start();
@@ -57,10 +56,9 @@ foreach (bool isPlayers in new[] { true, false })
     bullet.Start();
     // On impact the game spawns a copy of the bullet's explosion effect.
     GameObject effect = bullet.explosionEffect == null ? null : UnityEngine.Object.Instantiate(bullet.explosionEffect, default, Quaternion.identity);
-    string explosion = effect == null ? "none" : $"{Describe(effect.GetComponentInChildren<Explosion>())}, Sphere_8 (1) active {effect.GetComponentsInChildren<Explosion>().Any(e => e.gameObject.name == "Sphere_8 (1)")}";
-    Console.WriteLine($"{bullet.gameObject.name}: damage {bullet.damage}, speed {bullet.speed}, explosive {bullet.explosive}, explosion {explosion}");
+    Console.WriteLine($"{bullet.gameObject.name}: damage {bullet.damage}, speed {bullet.speed}, explosive {bullet.explosive}, explosion {DescribeEffect(effect)}");
 }
-Console.WriteLine($"Explosion prefab after the pellets: {Describe(WeaponPropertyEditor.explosion.GetComponentInChildren<Explosion>())}, Sphere_8 (1) active {WeaponPropertyEditor.explosion.GetComponentsInChildren<Explosion>().Any(e => e.gameObject.name == "Sphere_8 (1)")}");
+Console.WriteLine($"Explosion prefab after the revolver hit and the pellets: {DescribeEffect(WeaponPropertyEditor.explosion)}");
 
 Chainsaw chainsaw = Spawn<Chainsaw>("Chainsaw");
 chainsaw.Start();
@@ -81,6 +79,9 @@ charges.MaxCharges();
 Console.WriteLine($"Weapon charges: nail ammo {charges.naiAmmo}, saws {charges.naiSaws}");
 
 static T Spawn<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
+
+static string DescribeEffect(GameObject effect) => effect == null ? "none" :
+    $"{Describe(effect.GetComponentInChildren<Explosion>())}, Sphere_8 (1) active {effect.GetComponentsInChildren<Explosion>().Any(e => e.gameObject.name == "Sphere_8 (1)")}";
 
 static string Describe(Explosion explosion) =>
     $"damage {explosion.damage}, size {explosion.maxSize}, speed {explosion.speed}, friendly fire {explosion.friendlyFire}, unblockable {explosion.unblockable}, electric {explosion.electric}";
